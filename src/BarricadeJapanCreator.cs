@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class BarricadeJapanCreator : BarricadeCreator {
+    /// <summary>
+    /// This world's ball and barricades do not glow.
+    /// </summary>
+    public override void OnEnable() {
+        glowFlag = false;
+        base.OnEnable();
+    }
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class BarricadeScheduleRotate : BarricadeBase
+{
+	public float rotateAngle = 120;
+	public float rotateTime = 1;
+	public float rotateWaite = 1;
+	
+	public override void Awake()
+	{
+		base.Awake();
+		
+		Rotate();
+	}
+	
+	protected virtual void Rotate()
+	{
+		// RotateBy takes fractions of a turn: -120/360 is 120 degrees clockwise. Chaining
+		// oncomplete repeats the turn forever, pausing rotateWaite seconds before each one.
+		iTween.RotateBy( gameObject, iTween.Hash( "easetype", iTween.EaseType.easeOutBack,
+												"z", -(120.0f/360.0f), 
+												"time", rotateTime, 
+												"delay", rotateWaite, 
+												"oncomplete", "Rotate"));
+	}
+}

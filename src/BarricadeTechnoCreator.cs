@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class BarricadeTechnoCreator : BarricadeCreator {
+
+    /// <summary>
+    /// This world's ball and barricades do not glow.
+    /// </summary>
+    public override void OnEnable() {
+        glowFlag = false;
+        base.OnEnable();
+    }
+
+}
