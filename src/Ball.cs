@@ -53,6 +53,7 @@ public class Ball : MonoBehaviour
         prevPos=transform.localPosition;
         stopPos=pos;
         ballColor=ColorManager.instance.ballColor;
+        ColorManager.instance.OnBallColorChange+=OnBallColorChange;
 
         glowRenderer.color=new Color(1f,1f,1f,0f);
         glowRenderer.enabled=false;

@@ -107,7 +107,7 @@ public class BarricadeClock : BarricadeBase {
 			newMinute10GO.transform.parent = minute10GO.transform.parent;
 			newMinute10GO.transform.localPosition = minute10GO.transform.localPosition;
 			newMinute10GO.transform.localRotation = minute10GO.transform.localRotation;
-			newMinute10GO.transform.localScale = minute01GO.transform.localScale;
+			newMinute10GO.transform.localScale = minute10GO.transform.localScale;
 			Destroy(minute10GO);
 			minute10GO = newMinute10GO;
 			

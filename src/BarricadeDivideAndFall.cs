@@ -6,8 +6,7 @@ public class BarricadeDivideAndFall : BarricadeDivide {
 		
 		Vector3 euler = divideGO.transform.localEulerAngles;
 		euler.z += Random.Range(-180f, 180f);
-		// The random angle is applied to this object's transform, not to divideGO.
-		transform.localEulerAngles = euler;
+		divideGO.transform.localEulerAngles = euler;
 		
 		if (divideGO.rigidbody2D == null) {
 			divideGO.AddComponent<Rigidbody2D>();

@@ -79,11 +79,9 @@ public class BarricadeJumpLift : BarricadeBase
 		}
 	}
 
-	/// <summary>
-	/// Any exiting collider clears the ball reference, not only the ball.
-	/// </summary>
 	private void OnCollisionExit2D (Collision2D collision)
 	{
-		ball = null;
+		if(collision.gameObject == ball)
+			ball = null;
 	}
 }

@@ -39,8 +39,8 @@ public class BarricadeLoading : BarricadeBase
 												"time", 1.0f,
 												"x", 1.0f,
 												"y", 1.0f));
-			// Waits are cumulative. With 4 circles the starts fall at 0, 0, 0.25 and 0.75 s.
-			yield return new WaitForSeconds(1.0f/circles.Length * i);
+			// With 4 circles the starts fall at 0, 0.25, 0.5 and 0.75 s.
+			yield return new WaitForSeconds(1.0f/circles.Length);
 			
 		}
 	}

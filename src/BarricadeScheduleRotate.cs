@@ -15,10 +15,10 @@ public class BarricadeScheduleRotate : BarricadeBase
 	
 	protected virtual void Rotate()
 	{
-		// RotateBy takes fractions of a turn: -120/360 is 120 degrees clockwise. Chaining
+		// RotateBy takes fractions of a turn: -rotateAngle/360 turns rotateAngle degrees clockwise. Chaining
 		// oncomplete repeats the turn forever, pausing rotateWaite seconds before each one.
 		iTween.RotateBy( gameObject, iTween.Hash( "easetype", iTween.EaseType.easeOutBack,
-												"z", -(120.0f/360.0f), 
+												"z", -(rotateAngle/360.0f), 
 												"time", rotateTime, 
 												"delay", rotateWaite, 
 												"oncomplete", "Rotate"));

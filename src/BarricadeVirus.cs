@@ -63,7 +63,8 @@ public class BarricadeVirus : BarricadeBase
 											"time", 0.1f,
 											"x", 0.0f,
 											"y", 0.0f,
-											"oncompleteparameters", virusGO, 
+											"oncompleteparams", virusGO, 
+											"oncompletetarget", gameObject, 
 											"oncomplete", "OnScaleOutVirus"));
 		
 	}

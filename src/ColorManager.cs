@@ -45,6 +45,7 @@ public class ColorManager : MonoBehaviour {
 
     public event EventColorHandler OnColorChange;
     public event EventColorHandler OnAccentColorChange;
+    public event EventColorHandler OnBallColorChange;
 
     public static ColorManager instance {
         get {
@@ -91,11 +92,9 @@ public class ColorManager : MonoBehaviour {
         }
     }
 
-    /// <summary>
-    /// Stores the colour only; no event is raised here.
-    /// </summary>
     public void SetBallColor( Color color, bool dispatchFlag = true ) {
         _ballColor = color;
+        if ( dispatchFlag && OnBallColorChange != null ) OnBallColorChange( this, new EventValue<Color>( _ballColor ) );
     }
 
     /// <summary>

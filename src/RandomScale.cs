@@ -11,9 +11,7 @@ public class RandomScale : MonoBehaviour {
         // chosen; with 1..2 and 0.1 that is 11 slots.
         float addScale = Random.Range( 0, (int)(Mathf.Round(maxScale - minScale) / unit + 1) ) * unit;
         float scale = minScale + addScale;
-        // Adds to the current scale rather than replacing it, so a scale of 1.5 on a unit sprite
-        // gives 2.5 on x and y.
-        transform.localScale = transform.localScale + new Vector3( scale, scale, 1 );
+        transform.localScale = new Vector3( scale, scale, 1 );
 
         // set territory
         BarricadeBase barricadeBase = GetComponent<BarricadeBase>();

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class MathUtil
+{
+    public static float degree2rad(float degree)
+    {
+        return degree * Mathf.Deg2Rad;
+    }
+}
