@@ -134,9 +134,9 @@ namespace UnityEngine
             {
                 foreach (GameObject go in Tree(true))
                 {
-                    foreach (Component c in go.components.ToArray())
+                    foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
                     {
-                        if (c is MonoBehaviour b && b.awoken && b.enabled) Host.Send(b, "OnDisable");
+                        if (b.awoken && b.enabled) Host.Send(b, "OnDisable");
                     }
                 }
             }
@@ -191,10 +191,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value = null)
         {
-            foreach (Component c in components.ToArray())
-            {
-                if (c is MonoBehaviour b) Host.Send(b, methodName, value);
-            }
+            foreach (MonoBehaviour b in GetComponents<MonoBehaviour>()) Host.Send(b, methodName, value);
         }
 
         /// <summary>
