@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -85,18 +86,24 @@ public class BarricadeTests : Scene
     public void B5_Dash_halves_the_ball_and_pushes_it_along_while_inside()
     {
         BarricadeDash prefab = Prefab<BarricadeDash>();
-        BarricadeDash dash = Spawn(With(prefab, "dashAudioSource", Add<AudioSource>(prefab.gameObject), "dashSpriteRenderers", new[] { Sprite("Arrow", prefab.gameObject) }));
+        SpriteRenderer arrowPrefab = Sprite("Arrow", prefab.gameObject);
+        Add<SpriteColorChanger>(arrowPrefab.gameObject);
+        BarricadeDash dash = Spawn(With(prefab, "dashAudioSource", Add<AudioSource>(prefab.gameObject), "dashSpriteRenderers", new[] { arrowPrefab }, "accentGOs", new[] { arrowPrefab.gameObject }));
         dash.transform.localEulerAngles = new Vector3(0, 0, 90);
         SpriteRenderer arrow = SpriteOf(dash, "Arrow");
         AudioSource source = dash.GetComponent<AudioSource>();
+        Frames(1);
+        float start = arrow.color.r + arrow.color.g + arrow.color.b;
         body.velocity = new Vector2(0, -4);
         Host.Trigger(ball, dash.gameObject);
         Near(-2, body.velocity.y);
         Assert.True(source.isPlaying);
-        Assert.NotEmpty(arrow.GetComponents<iTween>());
         Host.Trigger(ball, dash.gameObject, Contact.Stay);
         Frames(3);
         Near(-1.5f, body.velocity.y);
+        var sums = new List<float>();
+        for (int i = 0; i < 14; i++, Host.Frame()) sums.Add(arrow.color.r + arrow.color.g + arrow.color.b);
+        Assert.True(start < 2.5f && sums.Max() > 2.95f && sums.Last() < 2.5f, string.Join(" ", sums));
         Host.Trigger(ball, dash.gameObject, Contact.Exit);
         Assert.False(source.isPlaying);
         Same(ColorManager.instance.accentColor, arrow.color);
