@@ -9,7 +9,7 @@ public class RandomScale : MonoBehaviour {
     private void Awake() {
         // The int overload of Random.Range excludes the top, so the +1 lets maxScale itself be
         // chosen; with 1..2 and 0.1 that is 11 slots.
-        float addScale = Random.Range( 0, (int)(Mathf.Round(maxScale - minScale) / unit + 1) ) * unit;
+        float addScale = Random.Range( 0, (int)(Mathf.Round((maxScale - minScale) / unit) + 1) ) * unit;
         float scale = minScale + addScale;
         transform.localScale = new Vector3( scale, scale, 1 );
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -63,6 +64,10 @@ public class ComponentTests : Scene
         Near((float)Math.Round(size.x * 10) / 10, size.x);
         Assert.Equal((size.x, 1f), (size.y, size.z));
         Near(2 * size.x, pin.territory);
+        RandomScale narrow = Add<RandomScale>(P("Tenths"), "minScale", .8f, "maxScale", 1.2f);
+        var picks = new SortedSet<float>();
+        for (int i = 0; i < 60; i++) picks.Add((float)Math.Round(Spawn(narrow).transform.localScale.x, 4));
+        Assert.Equal(new[] { .8f, .9f, 1f, 1.1f, 1.2f }, picks);
         bool moved = false;
         for (int i = 0; i < 90; i++)
         {
