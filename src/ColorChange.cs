@@ -55,9 +55,9 @@ public class ColorChange : BarricadeBase {
             collider2D.enabled = false;
 
             yield return new WaitForSeconds( blinkSpan );
-            // audioSource is only made when changeClip is set, so a pickup without a clip fails
-            // here.
-            audioSource.Play();
+            // audioSource is only made when changeClip is set, so a pickup without a clip stays
+            // silent.
+            if ( changeClip != null ) audioSource.Play();
 
             for ( int i = 0; i < blinkTime; ++i ) {
                 foreach ( SpriteRenderer colorRenderer in colorRenderers ) {

@@ -112,7 +112,7 @@ public class ColorManager : MonoBehaviour {
     /// </summary>
     public void SetBGColor( Color color, float fadeTime = 2.0f ) {
         iTween.ValueTo( gameObject, iTween.Hash(
-            "type", iTween.EaseType.easeOutQuad,
+            "easetype", iTween.EaseType.easeOutQuad,
             "from", Camera.main.backgroundColor,
             "to", color,
             "time", fadeTime,

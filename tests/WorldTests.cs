@@ -386,6 +386,9 @@ public class WorldTests : Scene
         Assert.True(change.collider2D.enabled);
         Run(1.3f);
         Same(Color.white, ColorManager.instance.bgColor);
+        Host.Trigger(ball, Spawn(With(prefab, "changeClip", null)).gameObject);
+        Run(1.25f);
+        Assert.Equal(1, body.gravityScale);
     }
 
     [Fact]
