@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class BarricadeBlink:BarricadeBase
 {
-    public override void OnCollisionEnter2D(Collision2D collider)
+    public override void OnCollisionEnter2D(Collision2D collision)
     {
-        base.OnCollisionEnter2D(collider);
+        base.OnCollisionEnter2D(collision);
 
         // The collider is disabled at once so nothing can hit the barricade again during the fade.
         gameObject.collider2D.enabled=false;

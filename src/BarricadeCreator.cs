@@ -194,10 +194,10 @@ public abstract class BarricadeCreator : MonoBehaviour {
         createableIndexes.RemoveAt(rand);
 
         // create barricade
-        BarricadeInfo barricadeInfo2 = barricadeInfos[idx];
+        BarricadeInfo drawnInfo = barricadeInfos[idx];
         // At most one spawn per fixed step.
-        if (barricades.Count < maxBarricadeNum && UnityEngine.Random.value <= barricadeInfo2.createPer) {
-            CreateBarricades(barricadeInfo2.barricade);
+        if (barricades.Count < maxBarricadeNum && UnityEngine.Random.value <= drawnInfo.createPer) {
+            CreateBarricades(drawnInfo.barricade);
         }
     }
 
@@ -241,16 +241,16 @@ public abstract class BarricadeCreator : MonoBehaviour {
         if ( i > 100f ) return;
 
         // generate
-        BarricadeBase barricade2 = (BarricadeBase)Instantiate( barricadePrefab );
-        barricade2.ShowGlow(glowFlag);
-        barricade2.OnDestroyBarricade += OnDestroyBarricade;
+        BarricadeBase newBarricade = (BarricadeBase)Instantiate( barricadePrefab );
+        newBarricade.ShowGlow(glowFlag);
+        newBarricade.OnDestroyBarricade += OnDestroyBarricade;
         // Barricades can spawn other barricades; those are registered through OnCreateBarricade.
-        barricade2.OnCreateBarricade += OnCreateBarricade;
-        barricade2.transform.parent = ball.transform.parent;
+        newBarricade.OnCreateBarricade += OnCreateBarricade;
+        newBarricade.transform.parent = ball.transform.parent;
         // Turns the barricade so its down matches the current gravity direction.
-        barricade2.gameObject.transform.localEulerAngles = new Vector3(0, 0, Mathf.Atan2(Physics2D.gravity.x, -Physics2D.gravity.y) / Mathf.PI * 180);
-        barricade2.gameObject.transform.localPosition = createPosition;
-        barricades.Add( barricade2 );
+        newBarricade.gameObject.transform.localEulerAngles = new Vector3(0, 0, Mathf.Atan2(Physics2D.gravity.x, -Physics2D.gravity.y) / Mathf.PI * 180);
+        newBarricade.gameObject.transform.localPosition = createPosition;
+        barricades.Add( newBarricade );
     }
 
     private void OnDestroyBarricade( object sender, EventArgs args ) {

@@ -74,8 +74,8 @@ public class BarricadeCyberText : BarricadeBase {
 		}
 	}
 	
-	public override void OnCollisionEnter2D(Collision2D collider) {
-		if (collider.gameObject == Ball.ball.gameObject) {
+	public override void OnCollisionEnter2D(Collision2D collision) {
+		if (collision.gameObject == Ball.ball.gameObject) {
 			// Turning the collider off first stops both repeat hits and the flicker while the fade
 			// plays.
 			barricadeGO.collider2D.enabled = false;

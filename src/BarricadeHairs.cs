@@ -16,10 +16,10 @@ public class BarricadeHairs : BarricadeBase
 			GameObject hairInst = (GameObject)Instantiate(hairGO);
 			hairInst.transform.parent = transform;
 			Vector3 position = Vector3.zero;
-			float radian = 360.0f/length * i;
-			hairInst.transform.eulerAngles = new Vector3(0, 0, radian+90);
-			position.x = Mathf.Cos(Mathf.Deg2Rad * radian)*.3f;
-			position.y = Mathf.Sin(Mathf.Deg2Rad * radian)*.3f;
+			float degree = 360.0f/length * i;
+			hairInst.transform.eulerAngles = new Vector3(0, 0, degree+90);
+			position.x = Mathf.Cos(Mathf.Deg2Rad * degree)*.3f;
+			position.y = Mathf.Sin(Mathf.Deg2Rad * degree)*.3f;
 			hairInst.transform.localPosition = position;
 		}
 	}
