@@ -238,7 +238,7 @@ public abstract class BarricadeCreator : MonoBehaviour {
         }
 
         // 100回仮想したら生成しない
-        if ( i > 100f ) return;
+        if ( i > 100 ) return;
 
         // generate
         BarricadeBase newBarricade = (BarricadeBase)Instantiate( barricadePrefab );

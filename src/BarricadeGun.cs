@@ -10,8 +10,7 @@ public class BarricadeGun : BarricadeBase {
 	public override void Update() {
 		base.Update();
 		
-		Vector3 d = Ball.ball.transform.position - transform.position;
-		Vector3 direction = d.normalized;
+		Vector3 direction = (Ball.ball.transform.position - transform.position).normalized;
 		transform.rotation = Quaternion.FromToRotation(Vector3.up, direction);
 		
 		// Subtracting 1 keeps leftover time, so the firing rate does not drift.

@@ -71,7 +71,7 @@ public class BarricadeVirus : BarricadeBase
 	
 	private void OnVirusCollisionEnter(object sender, EventValue<Collision2D> evt)
 	{
-		RemoveVirus((((GeneralEventNotifier)sender).gameObject));
+		RemoveVirus(((GeneralEventNotifier)sender).gameObject);
 	}
 	
 	private void OnScaleOutVirus(GameObject virusGO)

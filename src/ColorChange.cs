@@ -29,7 +29,7 @@ public class ColorChange : BarricadeBase {
 
         // audio
         if (changeClip != null) {
-            audioSource = gameObject.AddComponent<AudioSource>() as AudioSource;
+            audioSource = gameObject.AddComponent<AudioSource>();
             audioSource.playOnAwake = false;
             audioSource.clip = changeClip;
         }

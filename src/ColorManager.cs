@@ -52,8 +52,7 @@ public class ColorManager : MonoBehaviour {
             // Reading instance creates a new GameObject if none exists; use HasInstance to check
             // without creating one.
             if ( _instance == null ) {
-                var ColorManagerGO = new GameObject( "ColorManager" );
-                _instance = ColorManagerGO.AddComponent<ColorManager>();
+                _instance = new GameObject( "ColorManager" ).AddComponent<ColorManager>();
             }
             return _instance;
         }
